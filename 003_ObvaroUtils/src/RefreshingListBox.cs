@@ -18,6 +18,7 @@ namespace Obvaro.Utils
 			// With no selection, nothing is redrawn.
 			foreach ( int i in this.SelectedIndices ) {
 				base.RefreshItem( i );
+				Invalidate( GetItemRectangle( i ) );
 			}
 			mutex = false;
 		}
@@ -28,6 +29,8 @@ namespace Obvaro.Utils
 
 			mutex = true;
 			base.RefreshItem( index );
+			// Mono's RefreshItem does not repaint the item, so its area is invalidated here.
+			Invalidate( GetItemRectangle( index ) );
 			mutex = false;
 		}
 
