@@ -38,6 +38,9 @@ namespace StdSetup
         
         }
 
+        // Not inlined into Main: MainForm needs the DreamShield assemblies that the runtime driver,
+        // loaded first in Main, makes resolvable.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void StartStdSetup(string []args)
         {
             Application.Run(new MainForm(args));
