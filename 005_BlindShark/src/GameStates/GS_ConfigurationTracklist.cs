@@ -137,7 +137,7 @@ namespace BlindShark.GameStates
             _chkClueNo.ChangeValue += ChangeValClueNo;
 
             _chkClueYes = new CheckBox(CHECKBOX_FILE);
-            // Anything other than Never counts as showing clues; whether it is Always or WithDelay
+            // Anything other than Never counts as showing clues; whether it is Always or AfterTime
             // is recomputed from the delay value in SaveConfig.
             _chkClueYes.Checked = !(GameManager.ClueDisplayChoice == GameManager.ClueDisplay.Never);
             _chkClueYes.Enabled = (!_chkClueYes.Checked);
@@ -415,9 +415,9 @@ namespace BlindShark.GameStates
 
             // Throws FormatException if the box has been emptied.
             GameManager.ClueDisplayValue = Convert.ToInt32(_txtClueDelay.Text);
-            // A zero delay with clues enabled is stored as Always, any other delay as WithDelay,
-            // e.g. 15 gives WithDelay.
-            GameManager.ClueDisplayChoice = (_chkClueYes.Checked ? (GameManager.ClueDisplayValue == 0 ? GameManager.ClueDisplay.Always : GameManager.ClueDisplay.WithDelay) : GameManager.ClueDisplay.Never);
+            // A zero delay with clues enabled is stored as Always, any other delay as AfterTime,
+            // e.g. 15 gives AfterTime.
+            GameManager.ClueDisplayChoice = (_chkClueYes.Checked ? (GameManager.ClueDisplayValue == 0 ? GameManager.ClueDisplay.Always : GameManager.ClueDisplay.AfterTime) : GameManager.ClueDisplay.Never);
 
             GameManager.RandomStart = _chkStartMiddle.Checked;
             // Min and max are stored as typed; nothing here keeps min at or below max.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SdlDotNet.Graphics;
-using Obvaro.Graphics.Resources;
 using System.Drawing;
 using BlindShark.Widgets;
 

@@ -326,7 +326,7 @@ namespace BlindShark.GameStates
 			if (_teClue != null && !_teClue.IsDead)
 				ClockManager.Remove(_teClue);
 			
-			if (GameManager.ClueDisplayChoice == GameManager.ClueDisplay.None)
+			if (GameManager.ClueDisplayChoice == GameManager.ClueDisplay.Never)
 				return;
 			
 			if (clue == "")

@@ -7,6 +7,7 @@ using System.Drawing;
 using BlindShark.Widgets;
 using BlindShark.GameElements;
 using System.IO;
+using Font = SdlDotNet.Graphics.Font;
 
 namespace BlindShark.GameStates
 {
