@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+using BlindShark;
+using BlindShark.GameStates;
+using BlindShark.Widgets;
+using Obvaro.Audio;
+using Xunit;
+
+namespace Tests
+{
+	public class GameStartTests
+	{
+		private const int Escape = 27, Space = 32, Return = 13, Up = 273, Down = 274;
+
+		[Fact]
+		public void FirstStartAsksTheLanguageThenOpensTheTitleScreenInIt()
+		{
+			GameHarness game = new GameHarness();
+			object list = null;
+			game.WaitForTop<GS_SelectLanguage>()
+				.Do(() => list = GameHarness.Field<object>(GameHarness.Top, "_lsbLanguages"))
+				.Do(() =>
+				{
+					List<IListObject> items = GameHarness.Field<List<IListObject>>(list, "_lsItems");
+					Assert.Equal(new[] { "English", "Français" }, items.Select(i => ((Language)i).Description).OrderBy(d => d));
+				})
+				.Click(() =>
+				{
+					List<IListObject> items = GameHarness.Field<List<IListObject>>(list, "_lsItems");
+					int french = items.FindIndex(i => ((Language)i).ID == "fr");
+					Point at = ((ListBox)list).Location;
+					return new Point(at.X + 10, at.Y + 20 + 47 * french + 10);
+				})
+				.Do(() => Assert.Equal("Ne plus demander", GameHarness.Field<Label>(GameHarness.Top, "_lblNoAskAnymore").Text))
+				.Click(() =>
+				{
+					Button ok = GameHarness.Field<Button>(GameHarness.Top, "_btnOK");
+					return new Point(ok.X + 5, ok.Y + 5);
+				})
+				.WaitForTop<GS_TitleScreen>();
+			game.RunMain();
+
+			string conf = File.ReadAllText("conf.txt");
+			Assert.Contains("language=fr\n", conf.Replace("\r", ""));
+			Assert.Contains("chooseLanguage=0", conf);
+
+			// The next start reads conf.txt and opens the title screen directly, in French.
+			game.Restart().WaitForTop<GS_TitleScreen>()
+				.Do(() => Assert.Equal("Menu principal", LanguageManager.Get("MM_Title")))
+				.RunMain();
+		}
+
+		private static GameHarness StartInEnglish()
+		{
+			GameHarness game = new GameHarness();
+			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
+			return game;
+		}
+
+		[Fact]
+		public void TitleScreenShowsItsTextsAndOpensTheMenuOrQuits()
+		{
+			GameHarness game = StartInEnglish();
+			game.WaitForTop<GS_TitleScreen>()
+				.Do(() =>
+				{
+					Assert.Equal("version 1.0.0.0", GameHarness.Field<string>(GameHarness.Top, "_sVersion"));
+					Assert.Equal("The blind test game", GameHarness.Field<string>(GameHarness.Top, "_sSubtitle"));
+					Assert.False(GameHarness.Field<bool>(GameHarness.Top, "_bDisplayPress"));
+				})
+				.WaitFor(() => GameHarness.Field<bool>(GameHarness.Top, "_bDisplayPress"))
+				.Key(Space)
+				.WaitForTop<GS_MenuMain>()
+				.Key(Down).Key(Return)
+				.WaitForTop<GS_ConfigurationTracklist>();
+			game.RunMain();
+
+			game = game.Restart();
+			game.WaitForTop<GS_TitleScreen>().Key(Escape).Do(() => throw new Exception("Escape did not end the game loop"));
+			game.RunMain();
+		}
+
+		[Fact]
+		public void MainMenuOpensItsEntriesByKeysAndClicksAndQuits()
+		{
+			GameHarness game = StartInEnglish();
+			Func<int, Point> entry = i =>
+			{
+				Rectangle r = GameHarness.Field<Rectangle[]>(GameHarness.Top, "_rctMenuEntries")[i];
+				return new Point(r.X + 3, r.Y + 3);
+			};
+			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
+				.Key(Return).WaitForTop<GS_MenuPlay>();
+			game.RunMain();
+
+			game = game.Restart();
+			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
+				.Click(() => entry(2))
+				.Do(() => Assert.Equal(2, GameHarness.Field<int>(GameHarness.Top, "_iMenuSelected")))
+				.Click(() => entry(2))
+				.WaitForTop<GS_MenuPlayers>();
+			game.RunMain();
+
+			game = game.Restart();
+			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
+				.Key(Down).Key(Down).Key(Down).Key(Down).Key(Up).Key(Down)
+				.Do(() => Assert.Equal(3, GameHarness.Field<int>(GameHarness.Top, "_iMenuSelected")))
+				.Key(Return)
+				.Do(() => throw new Exception("Quit did not end the game loop"));
+			game.RunMain();
+		}
+	}
+}
