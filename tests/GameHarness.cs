@@ -109,6 +109,33 @@ namespace Tests
 			return Do(() => PushMotion(new Point(0, 0)));
 		}
 
+		/// <summary>A click on a widget of the top screen (its Location, plus the offset).</summary>
+		public GameHarness ClickOn(string widget, int dx = 3, int dy = 3)
+		{
+			return Click(() =>
+			{
+				object w = Field<object>(Top, widget);
+				Point at = (Point)w.GetType().GetProperty("Location").GetValue(w, null);
+				return new Point(at.X + dx, at.Y + dy);
+			});
+		}
+
+		/// <summary>
+		/// Replaces the text of a text box of the top screen as a player does: a click at its end,
+		/// Backspace over the old text, the new text typed, then a click elsewhere.
+		/// </summary>
+		public GameHarness SetText(string textBox, int oldLength, string text)
+		{
+			Click(() =>
+			{
+				BlindShark.Widgets.TextBox box = Field<BlindShark.Widgets.TextBox>(Top, textBox);
+				return new Point(box.Location.X + box.Size.Width - 2, box.Location.Y + 3);
+			});
+			for (int i = 0; i < oldLength; i++)
+				Key(8);
+			return Type(text).Click(() => new Point(1, 1));
+		}
+
 		/// <summary>Runs MainProgram.Main until the script ends (then quits) or the game quits.</summary>
 		public void RunMain()
 		{

@@ -59,9 +59,9 @@ namespace BlindShark.GameStates
             _sProfileFile = playerFile;
             _sTitle = LanguageManager.Get("PP_TitleModification");
             InitComponents();
-            // Avatar paths come from Directory.GetFiles with an "avatars" prefix, so the stored
-            // picture name has to be prefixed the same way to be found in the list.
-            _glAvatars.SelectedIndex = _lsAvatars.IndexOf("avatars\\" + _prProfile.PictureFile);
+            // Avatar paths come from Directory.GetFiles with an "avatars" prefix and the system's
+            // separator, so the stored picture name has to be prefixed the same way to be found.
+            _glAvatars.SelectedIndex = _lsAvatars.IndexOf(Path.Combine("avatars", _prProfile.PictureFile));
         }
 
         private void InitComponents()
