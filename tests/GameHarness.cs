@@ -100,6 +100,19 @@ namespace Tests
 			return this;
 		}
 
+		/// <summary>Text known only when the step runs, typed in one frame.</summary>
+		public GameHarness TypeNow(Func<string> text)
+		{
+			return Do(() =>
+			{
+				foreach (char c in text())
+				{
+					PushKey(Sdl.SDL_KEYDOWN, char.ToLowerInvariant(c), c);
+					PushKey(Sdl.SDL_KEYUP, char.ToLowerInvariant(c), '\0');
+				}
+			});
+		}
+
 		/// <summary>A left click at a point of the screen (press, then release next frame).</summary>
 		public GameHarness Click(Func<Point> where)
 		{
