@@ -63,6 +63,7 @@ namespace Tests
 				instance.SetValue(null, Activator.CreateInstance(type, true));
 			}
 			typeof(GameStateManager).GetField("newState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			BlindShark.Widgets.Label.DefaultFont = "";
 		}
 
 		public GameHarness Step(Func<bool> step) { steps.Enqueue(step); return this; }

@@ -98,6 +98,9 @@ namespace BlindShark.GameStates
             // one does not also receive its key presses.
             SdlDotNet.Core.Events.KeyboardUp -= _ehKeyPressed;
             SdlDotNet.Core.Events.Remove();
+            // Init may have subscribed it: a left-over handler would replace a later screen when
+            // another track ends.
+            AudioEngine.EndMusic -= new EndMusicEventHandler(EndMusic);
         }
 
         public void HandleEvents()
