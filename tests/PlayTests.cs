@@ -191,5 +191,51 @@ namespace Tests
 			});
 			game.RunMain();
 		}
+	
+		[Fact]
+		public void QuitDuringAGameReturnsToTheMainMenu()
+		{
+			GameHarness game = new GameHarness();
+			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
+			WriteProfile("Alice", "avatar1.png");
+			WriteProfile("Bob", "avatar2.png");
+			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine");
+			ToTwoPlayers(game, 0)
+				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
+				.ClickOn("_btnPlay");
+			KeysAndStart(game)
+				.ClickOn("_btnQuit")
+				.WaitForTop<GS_MenuMain>()
+				.Do(() => Assert.Equal(0, PlayerManager.Count));
+			game.RunMain();
+		}
+	
+		[Fact]
+		public void ClueAfterItsDelayTimedAnswerAndListeningLimit()
+		{
+			GameHarness game = new GameHarness();
+			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\nanswerTime=1\nclueDisplay=2\nclueValue=1\nlisteningLimited=1\nlisteningTime=2\n");
+			WriteProfile("Alice", "avatar1.png");
+			WriteProfile("Bob", "avatar2.png");
+			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine", "two.wav", "Hey Jude");
+			File.WriteAllText(Path.Combine("tracklists", "Sixties.xml"), File.ReadAllText(Path.Combine("tracklists", "Sixties.xml")).Replace("clue=\"\"", "clue=\"Beatles\""));
+			ToTwoPlayers(game, 0)
+				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
+				.ClickOn("_btnPlay");
+			KeysAndStart(game)
+				.Do(() => Assert.False(GameHarness.Field<bool>(GameHarness.Top, "_bDisplayClue")))
+				.WaitFor(() => GameHarness.Field<bool>(GameHarness.Top, "_bDisplayClue"))
+				.Do(() => Assert.Equal("Beatles", GameHarness.Field<Label>(GameHarness.Top, "_lblClue").Text))
+				// The answer is typed but not validated: the countdown validates it.
+				.Key(KeyA).WaitForTop<GS_Answering>().Type("yellow submarine")
+				.WaitForTop<GS_TrackResult>()
+				.Do(() => Assert.Equal(1, PlayerManager.GetScore(0)));
+			Next(game);
+			CheckAndStart(game)
+				.WaitForTop<GS_TrackResult>()
+				.Do(() => Assert.Equal(TrackResultType.TimeLimit, GameHarness.Field<TrackResultType>(GameHarness.Top, "_trtScreenType")));
+			Next(game).WaitForTop<GS_EndGame>();
+			game.RunMain();
+		}
 	}
 }

@@ -384,10 +384,8 @@ namespace BlindShark.GameStates
 			while (PlayerManager.Count > 0)
 				PlayerManager.RemovePlayer(0);
 			
-			// PopState takes effect immediately, while ChangeState is deferred to CheckStates,
-			// where it then replaces the new top state.
-			GameStateManager.PopState();	//We quit this game state and we go back to the main menu
-			
+			// The game is the only state on the stack: ChangeState replaces it with the main menu at
+			// the next CheckStates (popping it first left an empty stack for this frame's Update).
 			GameStateManager.ChangeState(new GS_MenuMain());
 		}
 		#endregion
