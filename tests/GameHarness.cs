@@ -64,6 +64,8 @@ namespace Tests
 			}
 			typeof(GameStateManager).GetField("newState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			BlindShark.Widgets.Label.DefaultFont = "";
+			// Screens of an earlier run subscribed to the end of the music; a new start has none.
+			typeof(Obvaro.Audio.AudioEngine).GetField("EndMusic", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		public GameHarness Step(Func<bool> step) { steps.Enqueue(step); return this; }
