@@ -60,9 +60,15 @@ namespace SdlDotNet.Input
 			return (bool[])pressed.Clone();
 		}
 
+		/// <summary>A key's or a button's state; values past the table are never pressed.</summary>
+		internal static bool IsPressed(bool[] states, int index)
+		{
+			return index >= 0 && index < states.Length && states[index];
+		}
+
 		public static bool IsKeyPressed(Key key)
 		{
-			return (int)key >= 0 && (int)key < KeyCount && pressed[(int)key];
+			return IsPressed(pressed, (int)key);
 		}
 
 		public static bool KeyRepeat
@@ -98,7 +104,7 @@ namespace SdlDotNet.Input
 
 		public bool IsKeyPressed(Key key)
 		{
-			return (int)key >= 0 && (int)key < pressed.Length && pressed[(int)key];
+			return Keyboard.IsPressed(pressed, (int)key);
 		}
 	}
 
@@ -131,7 +137,7 @@ namespace SdlDotNet.Input
 
 		public static bool IsButtonPressed(MouseButton button)
 		{
-			return (int)button >= 0 && (int)button < pressed.Length && pressed[(int)button];
+			return Keyboard.IsPressed(pressed, (int)button);
 		}
 	}
 }
