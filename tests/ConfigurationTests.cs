@@ -20,8 +20,7 @@ namespace Tests
 		[Fact]
 		public void SettingsOfTheThreeTabsAreSavedAndReadBackAndCancelDropsEdits()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
+			GameHarness game = GameHarness.InEnglish();
 			OpenConfiguration(game)
 				.ClickOn("_chkRandomizeAlways")
 				.ClickOn("_chkClueYes")

@@ -40,6 +40,14 @@ namespace Tests
 			ResetGame();
 		}
 
+		/// <summary>A game folder whose conf.txt has English chosen, and the settings lines given.</summary>
+		public static GameHarness InEnglish(string settings = "")
+		{
+			GameHarness game = new GameHarness();
+			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n" + settings);
+			return game;
+		}
+
 		private GameHarness(string folder)
 		{
 			Folder = folder;

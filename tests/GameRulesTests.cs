@@ -25,6 +25,17 @@ namespace Tests
 			return track;
 		}
 
+		/// <summary>A tracklist of these tracks (each its own answer), loaded as the game's.</summary>
+		private static Tracklist LoadTracks(params string[] files)
+		{
+			Tracklist list = new Tracklist();
+			foreach (string file in files)
+				list.AddTrack(Track(file, file));
+			list.ResetList();
+			GameManager.LoadTracklist(list, true);
+			return list;
+		}
+
 		[Fact]
 		public void AnswersAreMatchedIgnoringCaseSpacesAndAccentsWithinTheTolerance()
 		{
@@ -86,12 +97,7 @@ namespace Tests
 				new { choice = GameManager.RandomChoice.TracklistChoice, flag = false, shuffled = false },
 				new { choice = GameManager.RandomChoice.TracklistChoice, flag = true, shuffled = true } })
 			{
-				Tracklist list = new Tracklist();
-				list.RandomizeChoice = c.flag;
-				foreach (string name in new[] { "a", "b", "c" })
-					list.AddTrack(Track(name, name));
-				list.ResetList();
-				GameManager.LoadTracklist(list, true);
+				LoadTracks("a", "b", "c").RandomizeChoice = c.flag;
 				GameManager.RandomizedList = c.choice;
 				GameManager.RandomizeTracklist();
 				// The shuffle moves every track, so the first one changes whenever it runs.
@@ -103,11 +109,7 @@ namespace Tests
 		public void TrackOwnerFollowsTheTracksAndIsNonePastTheTable()
 		{
 			GameHarness.ResetGame();
-			Tracklist list = new Tracklist();
-			list.AddTrack(Track("a", "a"));
-			list.AddTrack(Track("b", "b"));
-			list.ResetList();
-			GameManager.LoadTracklist(list, true);
+			LoadTracks("a", "b");
 			GameManager.SetTracksOwners(new[] { 1, 0 });
 			Assert.Equal(1, GameManager.CurrentTrackOwner);
 			Assert.True(GameManager.ChangeTrack());
@@ -232,10 +234,7 @@ namespace Tests
 			AudioEngine.Initialize();
 			string file = Path.Combine(Folders.NewTemporary(), "short.wav");
 			GameHarness.WriteWav(file, 300);
-			Tracklist list = new Tracklist();
-			list.AddTrack(Track(file, "x"));
-			list.ResetList();
-			GameManager.LoadTracklist(list, true);
+			LoadTracks(file);
 
 			GameStateManager.ChangeState(new GS_MenuMain());
 			GameStateManager.CheckStates();

@@ -55,17 +55,10 @@ namespace Tests
 				.RunMain();
 		}
 
-		private static GameHarness StartInEnglish()
-		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
-			return game;
-		}
-
 		[Fact]
 		public void TitleScreenShowsItsTextsAndOpensTheMenuOrQuits()
 		{
-			GameHarness game = StartInEnglish();
+			GameHarness game = GameHarness.InEnglish();
 			game.WaitForTop<GS_TitleScreen>()
 				.Do(() =>
 				{
@@ -88,7 +81,7 @@ namespace Tests
 		[Fact]
 		public void MainMenuOpensItsEntriesByKeysAndClicksAndQuits()
 		{
-			GameHarness game = StartInEnglish();
+			GameHarness game = GameHarness.InEnglish();
 			Func<int, Point> entry = i =>
 			{
 				Rectangle r = GameHarness.Field<Rectangle[]>(GameHarness.Top, "_rctMenuEntries")[i];

@@ -46,6 +46,23 @@ namespace Tests
 			return new Point(list.Location.X + 10, list.Location.Y + 20 + 47 * index + 10);
 		}
 
+		/// <summary>A game folder with English chosen, the settings given, and the profiles of Bob and Alice.</summary>
+		private static GameHarness AliceAndBob(string settings)
+		{
+			GameHarness game = GameHarness.InEnglish(settings);
+			WriteProfile("Bob", "avatar2.png");
+			WriteProfile("Alice", "avatar1.png");
+			return game;
+		}
+
+		/// <summary>From the title screen to a standard game of Alice and Bob on the first tracklist.</summary>
+		private static GameHarness StandardGame(GameHarness game)
+		{
+			return ToTwoPlayers(game, 0)
+				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
+				.ClickOn("_btnPlay");
+		}
+
 		/// <summary>From the title screen to the player choice of a standard (0) or challenge (1) game, with Alice and Bob added.</summary>
 		private static GameHarness ToTwoPlayers(GameHarness game, int mode)
 		{
@@ -93,16 +110,10 @@ namespace Tests
 		[Fact]
 		public void StandardGameOfTwoPlayersEndsWithTheRightScoresAndWinner()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\ngoodAnswer=2\nbadAnswer=1\n");
-			WriteProfile("Bob", "avatar2.png");
-			WriteProfile("Alice", "avatar1.png");
+			GameHarness game = AliceAndBob("goodAnswer=2\nbadAnswer=1\n");
 			WriteTracklist("Sixties", 20000, "missing.wav", "Lost Song", "one.wav", "Yellow Submarine", "two.wav", "Hey Jude");
 
-			ToTwoPlayers(game, 0)
-				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
-				.ClickOn("_btnPlay")
-				.WaitForTop<GS_SelectPlayersKeys>();
+			StandardGame(game);
 			KeysAndStart(game).Do(() => Assert.Equal("one.wav", GameManager.CurrentTrack.Filename));
 			// Track one: Alice answers with a typo, within the accepted accuracy.
 			Answer(game, KeyA, "yelow submarine")
@@ -134,10 +145,7 @@ namespace Tests
 		[Fact]
 		public void ChallengeGameGivesEachTrackItsOwnerAndScoresByOwnership()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\ngainOwnTrack=1\ngainOtherTrack=3\nlossOwnTrack=2\nlossOtherTrack=5\n");
-			WriteProfile("Alice", "avatar1.png");
-			WriteProfile("Bob", "avatar2.png");
+			GameHarness game = AliceAndBob("gainOwnTrack=1\ngainOtherTrack=3\nlossOwnTrack=2\nlossOtherTrack=5\n");
 			WriteTracklist("Rock", 20000, "rock.wav", "Smoke on the Water");
 			WriteTracklist("Jazz", 20000, "jazz.wav", "Take Five");
 			Dictionary<string, string> picked = new Dictionary<string, string>();
@@ -195,15 +203,9 @@ namespace Tests
 		[Fact]
 		public void QuitDuringAGameReturnsToTheMainMenu()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
-			WriteProfile("Alice", "avatar1.png");
-			WriteProfile("Bob", "avatar2.png");
+			GameHarness game = AliceAndBob("");
 			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine");
-			ToTwoPlayers(game, 0)
-				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
-				.ClickOn("_btnPlay");
-			KeysAndStart(game)
+			KeysAndStart(StandardGame(game))
 				.ClickOn("_btnQuit")
 				.WaitForTop<GS_MenuMain>()
 				.Do(() => Assert.Equal(0, PlayerManager.Count));
@@ -213,16 +215,10 @@ namespace Tests
 		[Fact]
 		public void ClueAfterItsDelayTimedAnswerAndListeningLimit()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\nanswerTime=1\nclueDisplay=2\nclueValue=1\nlisteningLimited=1\nlisteningTime=2\n");
-			WriteProfile("Alice", "avatar1.png");
-			WriteProfile("Bob", "avatar2.png");
+			GameHarness game = AliceAndBob("answerTime=1\nclueDisplay=2\nclueValue=1\nlisteningLimited=1\nlisteningTime=2\n");
 			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine", "two.wav", "Hey Jude");
 			File.WriteAllText(Path.Combine("tracklists", "Sixties.xml"), File.ReadAllText(Path.Combine("tracklists", "Sixties.xml")).Replace("clue=\"\"", "clue=\"Beatles\""));
-			ToTwoPlayers(game, 0)
-				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
-				.ClickOn("_btnPlay");
-			KeysAndStart(game)
+			KeysAndStart(StandardGame(game))
 				.Do(() => Assert.False(GameHarness.Field<bool>(GameHarness.Top, "_bDisplayClue")))
 				.WaitFor(() => GameHarness.Field<bool>(GameHarness.Top, "_bDisplayClue"))
 				.Do(() => Assert.Equal("Beatles", GameHarness.Field<Label>(GameHarness.Top, "_lblClue").Text))

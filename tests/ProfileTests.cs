@@ -14,8 +14,7 @@ namespace Tests
 
 		private static GameHarness OpenPlayersMenu()
 		{
-			GameHarness game = new GameHarness();
-			File.WriteAllText("conf.txt", "language=en\nchooseLanguage=0\n");
+			GameHarness game = GameHarness.InEnglish();
 			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
 				.Key(Down).Key(Down).Key(Return).WaitForTop<GS_MenuPlayers>();
 			return game;
