@@ -55,19 +55,20 @@ namespace Tests
 			return game;
 		}
 
-		/// <summary>From the title screen to a standard game of Alice and Bob on the first tracklist.</summary>
-		private static GameHarness StandardGame(GameHarness game)
+		/// <summary>From the title screen (or the main menu) to a standard game of Alice and Bob on the first tracklist.</summary>
+		private static GameHarness StandardGame(GameHarness game, bool fromTitle = true)
 		{
-			return ToTwoPlayers(game, 0)
+			return ToTwoPlayers(game, 0, fromTitle)
 				.Click(() => ListItem(GameHarness.Top, "_lsbTracklists", 0))
 				.ClickOn("_btnPlay");
 		}
 
-		/// <summary>From the title screen to the player choice of a standard (0) or challenge (1) game, with Alice and Bob added.</summary>
-		private static GameHarness ToTwoPlayers(GameHarness game, int mode)
+		/// <summary>From the title screen (or the main menu) to the player choice of a standard (0) or challenge (1) game, with Alice and Bob added.</summary>
+		private static GameHarness ToTwoPlayers(GameHarness game, int mode, bool fromTitle = true)
 		{
-			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
-				.Key(Return).WaitForTop<GS_MenuPlay>();
+			if (fromTitle)
+				game.WaitForTop<GS_TitleScreen>().Key(Space);
+			game.WaitForTop<GS_MenuMain>().Key(Return).WaitForTop<GS_MenuPlay>();
 			if (mode == 1)
 				game.Key(Down);
 			game.Key(Return).WaitForTop<GS_SelectPlayers>()
@@ -201,22 +202,26 @@ namespace Tests
 		}
 	
 		[Fact]
-		public void QuitDuringAGameReturnsToTheMainMenu()
+		public void QuitDuringAGameReturnsToTheMainMenuAndTheNextGameStartsWithTheKeyChoice()
 		{
 			GameHarness game = AliceAndBob("");
-			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine");
+			WriteTracklist("Sixties", 2000, "one.wav", "Yellow Submarine");
 			KeysAndStart(StandardGame(game))
 				.ClickOn("_btnQuit")
 				.WaitForTop<GS_MenuMain>()
-				.Do(() => Assert.Equal(0, PlayerManager.Count));
+				.Do(() => Assert.Equal(0, PlayerManager.Count))
+				// The left game's track ends while the menu shows; the new game must not answer it.
+				.WaitFor(() => !Obvaro.Audio.AudioEngine.MusicPlaying);
+			KeysAndStart(StandardGame(game, false))
+				.Do(() => Assert.Equal(new[] { (SdlDotNet.Input.Key)KeyA, (SdlDotNet.Input.Key)KeyL }, new[] { PlayerManager.GetKey(0), PlayerManager.GetKey(1) }));
 			game.RunMain();
 		}
 	
 		[Fact]
-		public void ClueAfterItsDelayTimedAnswerAndListeningLimit()
+		public void ClueAfterItsDelayAndTimedAnswer()
 		{
-			GameHarness game = AliceAndBob("answerTime=1\nclueDisplay=2\nclueValue=1\nlisteningLimited=1\nlisteningTime=2\n");
-			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine", "two.wav", "Hey Jude");
+			GameHarness game = AliceAndBob("answerTime=1\nclueDisplay=2\nclueValue=1\n");
+			WriteTracklist("Sixties", 20000, "one.wav", "Yellow Submarine");
 			File.WriteAllText(Path.Combine("tracklists", "Sixties.xml"), File.ReadAllText(Path.Combine("tracklists", "Sixties.xml")).Replace("clue=\"\"", "clue=\"Beatles\""));
 			KeysAndStart(StandardGame(game))
 				.Do(() => Assert.False(GameHarness.Field<bool>(GameHarness.Top, "_bDisplayClue")))
@@ -226,11 +231,20 @@ namespace Tests
 				.Key(KeyA).WaitForTop<GS_Answering>().Type("yellow submarine")
 				.WaitForTop<GS_TrackResult>()
 				.Do(() => Assert.Equal(1, PlayerManager.GetScore(0)));
+			Next(game).WaitForTop<GS_EndGame>();
+			game.RunMain();
+		}
+
+		[Fact]
+		public void ListeningLimitGoesOnAfterAWrongAnswer()
+		{
+			GameHarness game = AliceAndBob("listeningLimited=1\nlisteningTime=2\n");
+			WriteTracklist("Sixties", 8000, "one.wav", "Yellow Submarine");
+			Answer(KeysAndStart(StandardGame(game)), KeyA, "let it be");
 			Next(game);
 			CheckAndStart(game)
 				.WaitForTop<GS_TrackResult>()
 				.Do(() => Assert.Equal(TrackResultType.TimeLimit, GameHarness.Field<TrackResultType>(GameHarness.Top, "_trtScreenType")));
-			Next(game).WaitForTop<GS_EndGame>();
 			game.RunMain();
 		}
 	}

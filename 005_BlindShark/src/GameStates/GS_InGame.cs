@@ -109,6 +109,8 @@ namespace BlindShark.GameStates
 			_btnQuit.CleanUp();
 			
 			Events.Remove();
+			// A game left by Quit must not answer the end of a track in a later game.
+			AudioEngine.EndMusic -= new EndMusicEventHandler(EndMusic);
 		}
 		
 		public void HandleEvents()
@@ -176,12 +178,15 @@ namespace BlindShark.GameStates
 			}
 			
 			// Nobody is answering and the music is still paused, so an answer has just finished.
-			// The second PauseMusic call is assumed to resume playback. The clue timer is
-			// restarted and every card is redrawn.
+			// The second PauseMusic call is assumed to resume playback. The clue and listening
+			// timers go on from where they were paused, and every card is redrawn.
 			if (PlayerManager.Answering == -1 && AudioEngine.MusicPaused && _bActive) {
 				AudioEngine.PauseMusic();
 				if (_teClue!=null)
 					_teClue.IsPaused = false;
+				
+				if (_teLimitedListening!=null)
+					_teLimitedListening.IsPaused = false;
 				
 				for (int i=0; i< PlayerManager.Count; i++)
 					InitPlayer(i);
