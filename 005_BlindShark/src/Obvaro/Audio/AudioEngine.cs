@@ -16,6 +16,7 @@ namespace Obvaro.Audio
 	{
 		private static IntPtr _ptrMusic = IntPtr.Zero;
 		private static bool _bStarted;
+		private static bool _bCloseAtExit;
 		private static TimeSpan _tsTotalTime;
 		private static TimeSpan _tsOffset;
 		private static Stopwatch _swPlaying = new Stopwatch();
@@ -31,6 +32,19 @@ namespace Obvaro.Audio
 				throw new InvalidOperationException("SDL audio: " + Sdl.SDL_GetError());
 			if (SdlMixer.Mix_OpenAudio(44100, (short)Sdl.AUDIO_S16SYS, 2, 2048) != 0)
 				throw new InvalidOperationException("SDL_mixer: " + SdlMixer.Mix_GetError());
+			if (!_bCloseAtExit)
+				AppDomain.CurrentDomain.ProcessExit += new EventHandler(Close);
+			_bCloseAtExit = true;
+		}
+
+		/// <summary>
+		/// Closes the audio device and SDL as the process ends: SDL's audio thread must stop before
+		/// the native libraries go.
+		/// </summary>
+		private static void Close(object sender, EventArgs e)
+		{
+			SdlMixer.Mix_CloseAudio();
+			Sdl.SDL_Quit();
 		}
 
 		/// <summary>
