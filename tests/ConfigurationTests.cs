@@ -78,18 +78,41 @@ namespace Tests
 		}
 	
 		[Fact]
-		public void LoadingSkipsUnknownKeysStopsAtABadNumberAndKeepsMinNotAboveMax()
+		public void LoadingSkipsUnknownKeysStopsAtABadNumberAndTakesAMinAboveTheDefaultMax()
 		{
 			new GameHarness();
 			File.WriteAllText("conf.txt", "colour=blue\ngoodAnswer=5\nrandomStartLimitMin=80\nrandomStartLimitMax=90\nbadAnswer=x\nanswerTime=9\n");
 			GameManager.LoadConfiguration();
 			Assert.Equal(5, GameManager.GainOnGoodAnswer);
-			// min 80 is refused while max is still the default 75; then max 90 is taken.
-			Assert.Equal(0, GameManager.RndStartLimitMin);
+			// min 80 is taken although the default max is 75; then max 90.
+			Assert.Equal(80, GameManager.RndStartLimitMin);
 			Assert.Equal(90, GameManager.RndStartLimitMax);
 			// Loading stopped at the bad number: what follows keeps its default.
 			Assert.Equal(0, GameManager.LossOnBadAnswer);
 			Assert.Equal(0, GameManager.AnsweringTimeLimit);
+		}
+
+		[Fact]
+		public void EmptiedBoxesKeepTheirValues()
+		{
+			GameHarness game = GameHarness.InEnglish("clueValue=4\nrandomStartLimitMin=5\nrandomStartLimitMax=60\nanswerTime=7\ngainOwnTrack=3\n");
+			OpenConfiguration(game)
+				.SetText("_txtClueDelay", 1, "")
+				.SetText("_txtStartLimitMin", 1, "")
+				.SetText("_txtStartLimitMax", 2, "")
+				.ClickOn("_btnConfigGame").WaitForTop<GS_ConfigurationGame>()
+				.SetText("_txtAnswerDelay", 1, "")
+				.ClickOn("_btnConfigChallenge").WaitForTop<GS_ConfigurationChallenge>()
+				.SetText("_txtOwnGoodAnswer", 1, "")
+				.ClickOn("_btnValidate")
+				.WaitForTop<GS_MenuMain>();
+			game.RunMain();
+
+			game.Restart().WaitForTop<GS_TitleScreen>().Do(() =>
+			{
+				Assert.Equal(new[] { 4, 5, 60, 7, 3 }, new[] { GameManager.ClueDisplayValue, (int)GameManager.RndStartLimitMin,
+					(int)GameManager.RndStartLimitMax, GameManager.AnsweringTimeLimit, GameManager.GainOwnTrack });
+			}).RunMain();
 		}
 
 		[Fact]

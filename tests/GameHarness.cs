@@ -156,7 +156,7 @@ namespace Tests
 				return new Point(box.Location.X + box.Size.Width - 2, box.Location.Y + 3);
 			});
 			for (int i = 0; i < oldLength; i++)
-				Key(8);
+				Key(8, '\b');
 			return Type(text).Click(() => new Point(1, 1));
 		}
 

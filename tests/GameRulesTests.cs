@@ -50,6 +50,9 @@ namespace Tests
 			Assert.Equal(3, StringUtils.Levenshtein("kitten", "sitting"));
 			Assert.Equal(3, StringUtils.Levenshtein("", "abc"));
 			Assert.Equal(0, StringUtils.Levenshtein("same", "same"));
+			// Deletions and insertions at their own costs, on the border and for an empty side too.
+			Assert.Equal(3, StringUtils.Levenshtein("ab", "b", 3, 1, 1));
+			Assert.Equal(6, StringUtils.Levenshtein("", "abc", 1, 2, 1));
 		}
 
 		[Fact]
@@ -91,18 +94,68 @@ namespace Tests
 		public void TracklistIsShuffledByTheRandomChoiceAndItsOwnFlag()
 		{
 			GameHarness.ResetGame();
+			string[] twenty = Enumerable.Range(0, 20).Select(i => "t" + i).ToArray();
 			foreach (var c in new[] {
 				new { choice = GameManager.RandomChoice.Never, flag = true, shuffled = false },
 				new { choice = GameManager.RandomChoice.Always, flag = false, shuffled = true },
 				new { choice = GameManager.RandomChoice.TracklistChoice, flag = false, shuffled = false },
 				new { choice = GameManager.RandomChoice.TracklistChoice, flag = true, shuffled = true } })
 			{
-				LoadTracks("a", "b", "c").RandomizeChoice = c.flag;
+				Tracklist list = LoadTracks(twenty);
+				list.RandomizeChoice = c.flag;
 				GameManager.RandomizedList = c.choice;
 				GameManager.RandomizeTracklist();
-				// The shuffle moves every track, so the first one changes whenever it runs.
-				Assert.Equal(c.shuffled, GameManager.CurrentTrack.Filename != "a");
+				// Twenty tracks are left in their order by a shuffle once in 20! runs.
+				Assert.Equal(c.shuffled, !list.Tracks.Select(t => t.Filename).SequenceEqual(twenty));
 			}
+
+			// Every order of three tracks comes out, the first one included.
+			var orders = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 200 && orders.Count < 6; i++)
+			{
+				Tracklist list = LoadTracks("a", "b", "c");
+				list.Randomize();
+				orders.Add(string.Concat(list.Tracks.Select(t => t.Filename)));
+				Thread.Sleep(2);
+			}
+			Assert.Equal(6, orders.Count);
+		}
+
+		[Fact]
+		public void TimedEventsThatEndInTheSameTickFireOnce()
+		{
+			GameHarness.ResetGame();
+			int calls = 0;
+			ClockManager.AddTimeEvent(new TimeEvent(1, 0, () => calls++));
+			ClockManager.AddTimeEvent(new TimeEvent(1, 0, () => calls++));
+			ClockManager.Tick();
+			ClockManager.Tick();
+			Assert.Equal(2, calls);
+		}
+
+		[Fact]
+		public void TextBoxEditsWithoutControlCharactersAndKeepsItsCursorInTheText()
+		{
+			TwoPlayers(PlayerState.inGame);
+			TextBox box = new TextBox();
+			box.Size = new System.Drawing.Size(200, 30);
+			box.Init();
+			box.Focused = true;
+			Action<string> type = keys =>
+			{
+				foreach (char c in keys)
+				{
+					GameHarness.PushKey(Tao.Sdl.Sdl.SDL_KEYDOWN, c == '\b' ? 8 : c, c);
+					GameHarness.PushKey(Tao.Sdl.Sdl.SDL_KEYUP, c == '\b' ? 8 : c, '\0');
+				}
+				while (SdlDotNet.Core.Events.Poll()) { }
+			};
+			type("ab\b");
+			Assert.Equal("a", box.Text);
+			box.Text = "";
+			type("c");
+			Assert.Equal("c", box.Text);
+			box.CleanUp();
 		}
 
 		[Fact]

@@ -17,10 +17,9 @@ namespace Tests
 	{
 		private const int Escape = 27, Space = 32, Return = 13, Up = 273, Down = 274;
 
-		[Fact]
-		public void FirstStartAsksTheLanguageThenOpensTheTitleScreenInIt()
+		/// <summary>French picked on the language screen, the "don't ask again" box ticked or not, then OK.</summary>
+		private static GameHarness PickFrench(GameHarness game, bool noAsk)
 		{
-			GameHarness game = new GameHarness();
 			object list = null;
 			game.WaitForTop<GS_SelectLanguage>()
 				.Do(() => list = GameHarness.Field<object>(GameHarness.Top, "_lsbLanguages"))
@@ -36,18 +35,40 @@ namespace Tests
 					Point at = ((ListBox)list).Location;
 					return new Point(at.X + 10, at.Y + 20 + 47 * french + 10);
 				})
-				.Do(() => Assert.Equal("Ne plus demander", GameHarness.Field<Label>(GameHarness.Top, "_lblNoAskAnymore").Text))
-				.Click(() =>
+				.Do(() => Assert.Equal("Ne plus demander", GameHarness.Field<Label>(GameHarness.Top, "_lblNoAskAnymore").Text));
+			if (noAsk)
+			{
+				// The box is ticked by one press, a move while held, and the release.
+				Point box = Point.Empty;
+				game.Do(() =>
+				{
+					box = GameHarness.Field<CheckBox>(GameHarness.Top, "_chkNoAskAnymore").Location + new Size(5, 5);
+					GameHarness.PushButton(Tao.Sdl.Sdl.SDL_MOUSEBUTTONDOWN, box);
+					GameHarness.PushMotion(box + new Size(2, 2));
+				}).Do(() => GameHarness.PushButton(Tao.Sdl.Sdl.SDL_MOUSEBUTTONUP, box));
+			}
+			return game.Click(() =>
 				{
 					Button ok = GameHarness.Field<Button>(GameHarness.Top, "_btnOK");
 					return new Point(ok.X + 5, ok.Y + 5);
 				})
 				.WaitForTop<GS_TitleScreen>();
-			game.RunMain();
+		}
+
+		[Fact]
+		public void FirstStartAsksTheLanguageThenOpensTheTitleScreenInIt()
+		{
+			GameHarness game = new GameHarness();
+			PickFrench(game, false).RunMain();
 
 			string conf = File.ReadAllText("conf.txt");
 			Assert.Contains("language=fr\n", conf.Replace("\r", ""));
-			Assert.Contains("chooseLanguage=0", conf);
+			Assert.Contains("chooseLanguage=1", conf);
+
+			// Without the box ticked, the next start asks again; with it, it no longer does.
+			game = game.Restart();
+			PickFrench(game, true).RunMain();
+			Assert.Contains("chooseLanguage=0", File.ReadAllText("conf.txt"));
 
 			// The next start reads conf.txt and opens the title screen directly, in French.
 			game.Restart().WaitForTop<GS_TitleScreen>()
@@ -88,6 +109,8 @@ namespace Tests
 				return new Point(r.X + 3, r.Y + 3);
 			};
 			game.WaitForTop<GS_TitleScreen>().Key(Space).WaitForTop<GS_MenuMain>()
+				// Each entry starts 30 pixels below the one above it.
+				.Do(() => Assert.Equal(GameHarness.Field<Rectangle[]>(GameHarness.Top, "_rctMenuEntries")[0].Bottom + 30, entry(1).Y - 3))
 				.Key(Return).WaitForTop<GS_MenuPlay>();
 			game.RunMain();
 

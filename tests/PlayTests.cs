@@ -73,12 +73,18 @@ namespace Tests
 				game.Key(Down);
 			game.Key(Return).WaitForTop<GS_SelectPlayers>()
 				.ClickOn("_btnAddPlayer")
+				// Play is hidden with one player, and a click there does nothing.
+				.ClickOn("_btnPlay")
+				.Do(() => Assert.IsType<GS_SelectPlayers>(GameHarness.Top))
 				.Key(Left)
 				.ClickOn("_btnAddPlayer")
 				.Do(() => Assert.Equal(2, GameHarness.Field<IList>(GameHarness.Top, "_lsPlayerCards").Count))
 				.ClickOn("_btnPlay")
 				.WaitForTop<GS_SelectTracklist>()
-				.Do(() => Assert.Equal(new[] { "Alice", "Bob" }, Enumerable.Range(0, PlayerManager.Count).Select(PlayerManager.GetName)));
+				.Do(() => Assert.Equal(new[] { "Alice", "Bob" }, Enumerable.Range(0, PlayerManager.Count).Select(PlayerManager.GetName)))
+				// So is Play with no tracklist selected.
+				.ClickOn("_btnPlay")
+				.Do(() => Assert.IsType<GS_SelectTracklist>(GameHarness.Top));
 			return game;
 		}
 
@@ -236,7 +242,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ListeningLimitGoesOnAfterAWrongAnswer()
+		public void ListeningLimitGoesOnAfterAWrongAnswerAndWaitsForTheNextGamesKeys()
 		{
 			GameHarness game = AliceAndBob("listeningLimited=1\nlisteningTime=2\n");
 			WriteTracklist("Sixties", 8000, "one.wav", "Yellow Submarine");
@@ -245,6 +251,13 @@ namespace Tests
 			CheckAndStart(game)
 				.WaitForTop<GS_TrackResult>()
 				.Do(() => Assert.Equal(TrackResultType.TimeLimit, GameHarness.Field<TrackResultType>(GameHarness.Top, "_trtScreenType")));
+			// In the next game the limit starts with the track, not while the keys are chosen.
+			DateTime until = DateTime.MaxValue;
+			Next(game).WaitForTop<GS_EndGame>().Key(Space);
+			StandardGame(game, false).WaitForTop<GS_SelectPlayersKeys>()
+				.Do(() => until = DateTime.Now.AddSeconds(3))
+				.WaitFor(() => DateTime.Now > until)
+				.Do(() => Assert.IsType<GS_SelectPlayersKeys>(GameHarness.Top));
 			game.RunMain();
 		}
 	}

@@ -21,7 +21,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NewPlayerIsWrittenWithItsNameAndAvatarAndAnEmptyNameWritesNothing()
+		public void NewPlayerIsWrittenWithItsNameAndAvatarAndAnEmptyOrTakenNameWritesNothing()
 		{
 			GameHarness game = OpenPlayersMenu();
 			string avatar = null;
@@ -42,7 +42,18 @@ namespace Tests
 					avatar = Path.GetFileName(GameHarness.Field<List<string>>(GameHarness.Top, "_lsAvatars")[1]);
 				})
 				.ClickOn("_btnValidate")
-				.WaitForTop<GS_MenuPlayers>();
+				.WaitForTop<GS_MenuPlayers>()
+				// A name whose file is taken, or one with no letter, is refused like an empty one.
+				.Key(Down).Key(Return).WaitForTop<GS_PlayerProfile>()
+				.SetText("_txtName", "Player".Length, "Jo-Ann")
+				.ClickOn("_btnValidate")
+				.SetText("_txtName", "Jo-Ann".Length, "!?")
+				.ClickOn("_btnValidate")
+				.Do(() =>
+				{
+					Assert.IsType<GS_PlayerProfile>(GameHarness.Top);
+					Assert.Equal(new[] { Path.Combine("profiles", "JoAnn.xml") }, Directory.GetFiles("profiles"));
+				});
 			game.RunMain();
 
 			Profile saved = new Profile();
@@ -81,6 +92,26 @@ namespace Tests
 			Assert.Equal("likes jazz", saved.Description);
 		}
 	
+		[Fact]
+		public void WithNoProfileTheProfileAndPlayerChoiceScreensOpenAndDoNothing()
+		{
+			GameHarness game = OpenPlayersMenu();
+			game.Key(Return).WaitForTop<GS_ProfileSelection>()
+				.ClickOn("_btnValidate")
+				.Do(() => Assert.IsType<GS_ProfileSelection>(GameHarness.Top))
+				.ClickOn("_btnBack").WaitForTop<GS_MenuPlayers>()
+				.Key(Down).Key(Down).Key(Return).WaitForTop<GS_MenuMain>()
+				.Key(Return).WaitForTop<GS_MenuPlay>()
+				.Key(Return).WaitForTop<GS_SelectPlayers>()
+				.ClickOn("_btnAddPlayer")
+				.Do(() =>
+				{
+					Assert.IsType<GS_SelectPlayers>(GameHarness.Top);
+					Assert.Empty(GameHarness.Field<System.Collections.IList>(GameHarness.Top, "_lsPlayerCards"));
+				});
+			game.RunMain();
+		}
+
 		[Fact]
 		public void ProfileReadFailsOnAttributesOutOfOrderOrAMissingDescription()
 		{

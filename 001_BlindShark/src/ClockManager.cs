@@ -20,7 +20,7 @@ namespace BlindShark
 		/// <summary>
         /// Gets the amount of system time in milliseconds since the last system start up.
         /// </summary>
-        public static float GetTime() { return (float)Environment.TickCount; } //ms since system startup
+        public static int GetTime() { return Environment.TickCount; } //ms since system startup
 
         /// <summary>
         /// Adds a TimeEvent to the collection.
@@ -82,9 +82,9 @@ namespace BlindShark
         /// </summary>
 		private void ExecuteTimeEvents()
 		{
-            // Events are only marked dead here; removal waits until PurgeList because the list
-            // cannot change during foreach.
-            foreach (TimeEvent te in timeEventList)
+            // Events are only marked dead here and removed in PurgeList. The loop runs over a copy,
+            // because a callback may add or remove events through the manager.
+            foreach (TimeEvent te in timeEventList.ToArray())
             {
                 if (!te.IsPaused)
                 {
@@ -126,8 +126,8 @@ namespace BlindShark
         /// </summary>
 		private void MeasureProgramSpeed()
 		{
-            // Both readings use Environment.TickCount, which wraps after about 24.9 days of uptime
-            // and can give a large negative delta across the wrap.
+            // Both readings use Environment.TickCount, which wraps after about 24.9 days of uptime;
+            // the integer difference is still the right delta across the wrap.
             instance.timeBetweenFrames = ClockManager.GetTime() - timeOfLastTick;
 			this.timeOfLastTick = ClockManager.GetTime();
 		}
@@ -138,8 +138,8 @@ namespace BlindShark
 
 		private static ClockManager instance = new ClockManager();
 		private ArrayList timeEventList;
-		private float startUpTime;
+		private int startUpTime;
 		private float timeBetweenFrames;
-		private float timeOfLastTick;
+		private int timeOfLastTick;
 	}
 }

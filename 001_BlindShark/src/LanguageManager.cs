@@ -78,7 +78,9 @@ namespace BlindShark
 			
 			_dicStrings.Clear();
 			
-			StreamReader sr = File.OpenText("languages/"+_sSelectedLanguage+".lng");
+			// The using closes the file also when a line throws.
+			using (StreamReader sr = File.OpenText("languages/"+_sSelectedLanguage+".lng"))
+			{
 		    string sLine;
 		    
 		    // lit chaque ligne
@@ -90,9 +92,7 @@ namespace BlindShark
 					_dicStrings.Add(sLine.Substring(0, index), sLine.Substring(index+1));
 				}
 		    }
-		    
-		    // Not reached if a line throws, so the reader stays open then.
-		    sr.Close();
+			}
 		}
 	}
 }

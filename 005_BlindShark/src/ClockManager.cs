@@ -12,9 +12,9 @@ namespace BlindShark
 	{
 		private ArrayList timeEventList;
 		
-		private float startUpTime;
+		private int startUpTime;
 		private float timeBetweenFrames;
-		private float timeOfLastTick;
+		private int timeOfLastTick;
 		
 		private int		_iFramesCounter;
 		private int		_iFPS;
@@ -22,7 +22,8 @@ namespace BlindShark
 
 		private static ClockManager instance = new ClockManager();
 
-		public static float GetTime() { return (Environment.TickCount); }
+		// Whole milliseconds: a float holds them exactly only for the first 4.6 hours of uptime.
+		public static int GetTime() { return (Environment.TickCount); }
 
 		
 		public static void AddTimeEvent(TimeEvent t)
@@ -105,6 +106,7 @@ namespace BlindShark
 				if (t.IsDead) {
 					timeEventList.Remove(t);
 					j--;
+					i--;	// the next event has moved down into slot i
 				}
 			}
 		}

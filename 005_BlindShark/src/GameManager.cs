@@ -157,11 +157,12 @@ namespace BlindShark
         public static void LoadConfiguration()
         {
             // Any failure (missing file, bad number, line without '=') ends loading at that point,
-            // keeping the values read so far and the defaults for the rest.
+            // keeping the values read so far and the defaults for the rest; the using closes the
+            // file then too.
             try
             {
                 string sLine;
-                StreamReader conf = File.OpenText("conf.txt");
+                using (StreamReader conf = File.OpenText("conf.txt"))
                 while ((sLine = conf.ReadLine()) != null)
                 {
                     // The key is the text before the first '='; unknown keys are skipped, so the
@@ -218,10 +219,11 @@ namespace BlindShark
                             // Any value other than exactly "1" reads as false.
                             RandomStart = (sLine.Split('=')[1].Equals("1"));
                             break;
-                        // The setter rejects values outside 0..max, and max is read later in the
-                        // file; with the default max of 75, a saved min of 80 followed by max 90
-                        // is dropped and min stays at its old value.
+                        // The setter rejects values above max, and max is read later in the file:
+                        // max is opened to 100 first, so a saved min of 80 followed by max 90 is
+                        // taken whatever the limits were.
                         case "randomStartLimitMin":
+                            RndStartLimitMax = 100;
                             RndStartLimitMin = int.Parse(sLine.Split('=')[1]);
                             break;
                         // Rejected unless it lies between the current min and 100.
@@ -262,8 +264,6 @@ namespace BlindShark
 
                     }
                 }
-                // Reached only when no exception occurs; on a parse error the reader is left open.
-                conf.Close();
             }
             catch { }
         }

@@ -84,7 +84,8 @@ namespace BlindShark
             }
             _dicStrings.Clear();
             string _sLine;
-            StreamReader _srFile = File.OpenText("languages/" + _sSelectedLanguage + ".lng");
+            // The using closes the file also when a line throws.
+            using (StreamReader _srFile = File.OpenText("languages/" + _sSelectedLanguage + ".lng"))
             while ((_sLine = _srFile.ReadLine()) != null)
             {
                 // The text is split at the first '=', so values may contain '=' while keys cannot.
@@ -92,12 +93,10 @@ namespace BlindShark
                 int _iEqual = _sLine.IndexOf('=');
                 if (_iEqual != -1)
                 {
-                    // A key repeated in the file makes Add throw, and the reader is then left
-                    // open.
+                    // A key repeated in the file makes Add throw.
                     _dicStrings.Add(_sLine.Substring(0, _iEqual), _sLine.Substring(_iEqual + 1));
                 }
             }
-            _srFile.Close();
         }
 
         #endregion

@@ -35,10 +35,10 @@ namespace SdlDotNet.Input
 
 		public Key Key { get { return key; } }
 
-		/// <summary>The typed character; empty for keys that type none.</summary>
+		/// <summary>The character SDL gives the key (control characters included); empty for keys that give none.</summary>
 		public string UnicodeCharacter
 		{
-			get { return character == 0 || char.IsControl(character) ? "" : character.ToString(); }
+			get { return character == 0 ? "" : character.ToString(); }
 		}
 	}
 

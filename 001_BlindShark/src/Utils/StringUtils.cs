@@ -27,15 +27,15 @@ namespace BlindShark.Utils
 			
 			int[,] holdMatrix = new int[n+1, m+1];
 			
-			// An empty side costs one per character of the other, whatever costs were passed.
+			// An empty side costs a deletion or an insertion per character of the other.
 			if (n == 0 || m == 0)
-				return n+m;
+				return n*deleteCost + m*insertCost;
 			
-			// The border counts steps with cost 1 regardless of deleteCost or insertCost.
+			// The border counts i deletions or j insertions at their costs.
 			for (i = 0; i <= n; ++i)
-				holdMatrix[i, 0] = i;
+				holdMatrix[i, 0] = i*deleteCost;
 			for (j = 0; j <= m; ++j)
-				holdMatrix[0, j] = j;
+				holdMatrix[0, j] = j*insertCost;
 			
 			for (i = 1; i <= n; ++i)
 			{

@@ -89,14 +89,15 @@ namespace BlindShark.GameElements
                 if (!xReader.ReadToFollowing("description"))
                     return false;
                 _sDescription = xReader.ReadString();
-
-                // On the early return paths and in the catch the reader is not closed here, so the
-                // file handle stays open until the reader is collected.
-                xReader.Close();
             }
             catch (Exception e)
             {
                 return false;
+            }
+            finally
+            {
+                // Closed on the early return paths and in the catch as well.
+                xReader.Close();
             }
 
             return true;

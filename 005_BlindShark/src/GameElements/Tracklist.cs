@@ -222,12 +222,14 @@ namespace BlindShark.GameElements
                 if (!xReader.ReadToFollowing("description"))
                     return false;
                 _sDescription = xReader.ReadString();
-
-                xReader.Close();
             }
             catch (Exception e)
             {
                 return false;
+            }
+            finally
+            {
+                xReader.Close();
             }
 
             return true;
@@ -303,9 +305,9 @@ namespace BlindShark.GameElements
             Random rnd = new Random(Convert.ToInt32(ClockManager.GetTime()));
             for (int i = _lsTracks.Count - 1; i > 0; --i)
             {
-                // Next(i) returns 0 to i-1, so an element never stays in its own slot on a step;
-                // e.g. with 3 tracks, index 2 swaps with 0 or 1.
-                int lastIndex = rnd.Next(i);
+                // Next(i + 1) returns 0 to i, so an element may also stay in its own slot; e.g.
+                // with 3 tracks, index 2 swaps with 0, 1 or itself.
+                int lastIndex = rnd.Next(i + 1);
                 AudioFile tmp = _lsTracks[i];
                 _lsTracks[i] = _lsTracks[lastIndex];
                 _lsTracks[lastIndex] = tmp;

@@ -291,15 +291,15 @@ namespace BlindShark.GameStates
         #region Transition
 
         /// <summary>
-        /// An empty box makes Convert.ToInt32 throw FormatException, so leaving the screen fails
-        /// while any value is blank.
+        /// An empty box keeps the value it had when the screen opened.
         /// </summary>
         private void SaveConfig()
         {
-            GameManager.GainOwnTrack = Convert.ToInt32(_txtOwnGoodAnswer.Text);
-            GameManager.LossOwnTrack = Convert.ToInt32(_txtOwnBadAnswer.Text);
-            GameManager.GainOtherTrack = Convert.ToInt32(_txtOtherGoodAnswer.Text);
-            GameManager.LossOtherTrack = Convert.ToInt32(_txtOtherBadAnswer.Text);
+            int iValue;
+            if (int.TryParse(_txtOwnGoodAnswer.Text, out iValue)) GameManager.GainOwnTrack = iValue;
+            if (int.TryParse(_txtOwnBadAnswer.Text, out iValue)) GameManager.LossOwnTrack = iValue;
+            if (int.TryParse(_txtOtherGoodAnswer.Text, out iValue)) GameManager.GainOtherTrack = iValue;
+            if (int.TryParse(_txtOtherBadAnswer.Text, out iValue)) GameManager.LossOtherTrack = iValue;
         }
 
         /// <summary>

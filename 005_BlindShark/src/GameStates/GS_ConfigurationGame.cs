@@ -287,12 +287,13 @@ namespace BlindShark.GameStates
 
         private void SaveConfig()
         {
-            // Convert.ToInt32 throws FormatException on an empty box; OnlyNumeric and MaxLength 3
-            // keep other values between 0 and 999.
-            GameManager.AnsweringTimeLimit = Convert.ToInt32(_txtAnswerDelay.Text);
-            GameManager.GainOnGoodAnswer = Convert.ToInt32(_txtGoodAnswer.Text);
-            GameManager.LossOnBadAnswer = Convert.ToInt32(_txtBadAnswer.Text);
-            GameManager.ListeningTime = Convert.ToInt32(_txtListeningDelay.Text);
+            // An empty box keeps the value it had when the screen opened; OnlyNumeric and
+            // MaxLength 3 keep other values between 0 and 999.
+            int iValue;
+            if (int.TryParse(_txtAnswerDelay.Text, out iValue)) GameManager.AnsweringTimeLimit = iValue;
+            if (int.TryParse(_txtGoodAnswer.Text, out iValue)) GameManager.GainOnGoodAnswer = iValue;
+            if (int.TryParse(_txtBadAnswer.Text, out iValue)) GameManager.LossOnBadAnswer = iValue;
+            if (int.TryParse(_txtListeningDelay.Text, out iValue)) GameManager.ListeningTime = iValue;
             // A listening time of 0 switches limited listening off, which matches the constructor
             // showing "0" when listening is unlimited, so the setting survives a round trip
             // through this screen.

@@ -413,16 +413,17 @@ namespace BlindShark.GameStates
                 GameManager.RandomizedList = GameManager.RandomChoice.TracklistChoice;
             }
 
-            // Throws FormatException if the box has been emptied.
-            GameManager.ClueDisplayValue = Convert.ToInt32(_txtClueDelay.Text);
+            // An emptied box keeps the value it had when the screen opened.
+            int iValue;
+            if (int.TryParse(_txtClueDelay.Text, out iValue)) GameManager.ClueDisplayValue = iValue;
             // A zero delay with clues enabled is stored as Always, any other delay as AfterTime,
             // e.g. 15 gives AfterTime.
             GameManager.ClueDisplayChoice = (_chkClueYes.Checked ? (GameManager.ClueDisplayValue == 0 ? GameManager.ClueDisplay.Always : GameManager.ClueDisplay.AfterTime) : GameManager.ClueDisplay.Never);
 
             GameManager.RandomStart = _chkStartMiddle.Checked;
             // Min and max are stored as typed; nothing here keeps min at or below max.
-            GameManager.RndStartLimitMin = Convert.ToInt32(_txtStartLimitMin.Text);
-            GameManager.RndStartLimitMax = Convert.ToInt32(_txtStartLimitMax.Text);
+            if (int.TryParse(_txtStartLimitMin.Text, out iValue)) GameManager.RndStartLimitMin = iValue;
+            if (int.TryParse(_txtStartLimitMax.Text, out iValue)) GameManager.RndStartLimitMax = iValue;
         }
 		
 		#endregion

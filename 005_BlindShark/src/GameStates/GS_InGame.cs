@@ -155,8 +155,12 @@ namespace BlindShark.GameStates
 			if (!_bActive)
 				return;
 				
-			if (!_bInitialized)
+			// The first Update only pushes the key selection: the track and its timers start when
+			// the game is back on top.
+			if (!_bInitialized) {
 				Initialized();
+				return;
+			}
 			
 			// NewSong is cleared after the clue and the listening timer are set up, so that this
 			// block runs once per track.

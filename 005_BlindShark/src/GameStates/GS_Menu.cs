@@ -155,7 +155,7 @@ namespace BlindShark.GameStates
                 _rctMenuEntries[i].Size = _fMenuSelected.SizeText(_sMenuEntries[i]);
                 _rctMenuEntries[i].Y = _rctFrame.Y + so_far;
                 _rctMenuEntries[i].X = _rctFrame.X + (_rctFrame.Width - _rctMenuEntries[i].Width) / 2;
-                so_far = _rctMenuEntries[i].Bottom + 30;
+                so_far = _rctMenuEntries[i].Bottom - _rctFrame.Y + 30;
             }
         }
 

@@ -212,6 +212,12 @@ namespace BlindShark.GameStates
                     }
                 }
                 _sProfileFile = _sbFile.ToString() + ".xml";
+                // A name without letters or digits, or one whose file exists already, is refused
+                // like an empty name: another player's profile is never overwritten.
+                if (_sbFile.Length == 0 || File.Exists(Path.Combine("profiles", _sProfileFile)))
+                {
+                    return;
+                }
             }
             _prProfile.SaveToXml("profiles\\" + _sProfileFile);
             // After saving, it returns to the same screen that Cancel would.

@@ -214,6 +214,9 @@ namespace BlindShark.GameStates
             _rctPlayerInfos.X = _glPlayers.X + (_glPlayers.Width - _rctPlayerInfos.Width) / 2;
             _sfPlayerInfos = new Surface(_rctPlayerInfos.Size);
             _sfPlayerInfos.Transparent = true;
+            // With no saved profile the panel stays empty.
+            if (_lsPlayers.Count == 0)
+                return;
 
             // SelectedIndex indexes _lsPlayers directly; this relies on the gallery images having
             // been added in the same order as the sorted list.
@@ -234,6 +237,8 @@ namespace BlindShark.GameStates
         /// </summary>
         public virtual void Validate()
         {
+            if (_lsPlayers.Count == 0)
+                return;
             GameStateManager.ChangeState(new GS_PlayerProfile(_lsPlayers[_glPlayers.SelectedIndex].file));
         }
 

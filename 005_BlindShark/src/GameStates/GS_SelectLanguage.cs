@@ -153,9 +153,9 @@ namespace BlindShark.GameStates
             Language lng = _lsbLanguages.SelectedItem as Language;
             LanguageManager.Language = lng.ID;
 
-            // Saved with the configuration so that, on later starts, Main opens the title screen
-            // and skips this one.
-            LanguageManager.ChooseLanguage = false;
+            // Saved with the configuration: when the box is ticked, later starts open the title
+            // screen and skip this one.
+            LanguageManager.ChooseLanguage = !_chkNoAskAnymore.Checked;
 
 
             GameManager.SaveConfiguration();

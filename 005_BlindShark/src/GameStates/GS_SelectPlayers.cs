@@ -101,8 +101,8 @@ namespace BlindShark.GameStates
             _btnBack.Click += new Button.ClickEvent(Back);
 
 
-            // Profiles are loaded before Init, and Init calls DisplayPlayer, so an empty profiles
-            // folder would make the indexing there fail.
+            // Profiles are loaded before Init, and Init calls DisplayPlayer, which shows no name
+            // when the profiles folder is empty.
             LoadProfiles();
             _lsPlayerCards = new List<PlayerCard>();
 
@@ -163,7 +163,9 @@ namespace BlindShark.GameStates
             {
                 _glProfiles.HandleEvents();
                 _btnAddPlayer.HandleEvents();
-                _btnPlay.HandleEvents();
+                // Like its drawing, Play works only with two or more cards.
+                if (_lsPlayerCards.Count >= 2)
+                    _btnPlay.HandleEvents();
                 _btnBack.HandleEvents();
 
                 for (int i = 0; i < 4; i++)
@@ -222,7 +224,7 @@ namespace BlindShark.GameStates
 
         private void DisplayPlayer()
         {
-            _lblPlayerName.Text = _lsProfiles[_glProfiles.SelectedIndex].profile.Name;
+            _lblPlayerName.Text = _lsProfiles.Count == 0 ? "" : _lsProfiles[_glProfiles.SelectedIndex].profile.Name;
             _lblPlayerName.Init();
         }
 
@@ -288,6 +290,9 @@ namespace BlindShark.GameStates
             // Init redraws the background and frame, which clears the old card positions from the
             // screen.
             Init();
+            // With no profile there is nobody to add.
+            if (_lsProfiles.Count == 0)
+                return;
 
             PlayerCard pCard =  new PlayerCard(new Player(_lsProfiles[_glProfiles.SelectedIndex].profile));
             pCard.ShowScore = false;

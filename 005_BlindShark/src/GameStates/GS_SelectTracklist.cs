@@ -91,7 +91,9 @@ namespace BlindShark.GameStates
         public void HandleEvents()
         {
         	SdlDotNet.Core.Events.Poll();
-            _btnPlay.HandleEvents();
+            // Like its drawing, Play works only once a list is selected.
+            if(_lsbTracklists.SelectedItem!=null)
+            	_btnPlay.HandleEvents();
             _btnBack.HandleEvents();
             _lsbTracklists.HandleEvents();
         }

@@ -194,7 +194,8 @@ namespace BlindShark.GameStates
 		private void LoadTracklist()
 		{
 			tracklists.Add(listView.SelectedItem);
-			listView.Deselect();
+			// The pick leaves the list, so no other player can choose the same tracklist.
+			listView.RemoveSelected();
 			player++;
 
 			if (player >= PlayerManager.Count)

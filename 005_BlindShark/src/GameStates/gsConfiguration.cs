@@ -20,7 +20,7 @@ namespace BlindShark.GameStates
 		private string sTitle, sRandomizeList, sAnswerTime, sPointsGain, sPointsLoss;
 		private Rectangle cadreRegion, okButtonRegion, okButtonActiveRegion, cancelButtonRegion, cancelButtonActiveRegion, checkRandomizeListRegion, chkRandomizeListActiveRegion, checkAnswerTimeRegion, chkAnswerTimeActiveRegion;
 		private Rectangle titleRegion, randomizeListRegion, answerTimeRegion, pointsGainRegion, pointsLossRegion;
-		private bool bRandomizeList, bAnswerTime;
+		private bool bRandomizeList, bAnswerTime, bMousePressed;
 		private TextBox txtAnswerTime, txtPointsGain, txtPointsLoss;
 
 		public gsConfiguration() : base()
@@ -171,6 +171,9 @@ namespace BlindShark.GameStates
 		{
 			if (Events.Poll())
 			{
+				// A box toggles once per click: only on the event where the button goes down.
+				bool bClick = Mouse.IsButtonPressed(MouseButton.PrimaryButton) && !bMousePressed;
+				bMousePressed = Mouse.IsButtonPressed(MouseButton.PrimaryButton);
 				//focus textboxes
 				txtAnswerTime.HandleEvents();
 				txtPointsGain.HandleEvents();
@@ -179,10 +182,8 @@ namespace BlindShark.GameStates
 				if (!(txtAnswerTime.Focused || txtPointsGain.Focused || txtPointsLoss.Focused))
 				{
 					//changing randomizeList
-					if (Mouse.IsButtonPressed(MouseButton.PrimaryButton) && chkRandomizeListActiveRegion.Contains(Mouse.MousePosition))
+					if (bClick && chkRandomizeListActiveRegion.Contains(Mouse.MousePosition))
 					{
-						// Because this runs on each polled event while the button is held, one
-						// click may toggle the box more than once.
 						bRandomizeList = !bRandomizeList;
 						if (bRandomizeList)
 							sCheckRandomizeList = SurfaceManager.GetSurface(sChecked);
@@ -190,7 +191,7 @@ namespace BlindShark.GameStates
 							sCheckRandomizeList = SurfaceManager.GetSurface(sUnchecked);
 					}
 					//changing answerTime
-					if (Mouse.IsButtonPressed(MouseButton.PrimaryButton) && chkAnswerTimeActiveRegion.Contains(Mouse.MousePosition))
+					if (bClick && chkAnswerTimeActiveRegion.Contains(Mouse.MousePosition))
 					{
 						bAnswerTime = !bAnswerTime;
 						if (bAnswerTime)

@@ -109,6 +109,8 @@ namespace BlindShark.GameStates {
 
 		public void CleanUp() {
 			Events.Remove();
+			// A game that is left must not answer the end of a track in a later game.
+			AudioEngine.EndMusic -= new EndMusicEventHandler(EndMusic);
 		}
 		
 		public void HandleEvents() {
@@ -153,9 +155,9 @@ namespace BlindShark.GameStates {
 			
 			if(!bActive) {return;}
 			
-			// The first update only hooks the end-of-music handler and pushes key selection, then
-			// returns through the inactive check on later frames.
-			if(!bInitialized) {Initialized();}
+			// The first update only hooks the end-of-music handler and pushes key selection; the
+			// track and its timers start when the game is back on top.
+			if(!bInitialized) {Initialized(); return;}
 			
 			// Each new song restarts the clue and replaces any running listening timer, so only
 			// one limit is ever live.
@@ -178,6 +180,7 @@ namespace BlindShark.GameStates {
 			if(PlayerManager.Answering == -1 && AudioEngine.MusicPaused && bActive) {
 				AudioEngine.PauseMusic();
 				if(clueTimeEvent != null) {clueTimeEvent.IsPaused = false;}
+				if(limitedListeningTimeEvent != null) {limitedListeningTimeEvent.IsPaused = false;}
 				for(int i=0; i < PlayerManager.Count; i++) {
 					InitPlayer(i);
 				}

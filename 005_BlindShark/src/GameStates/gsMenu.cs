@@ -40,24 +40,23 @@ namespace BlindShark.GameStates
 			sMenuJouer = "Jouer";
 			menuJouerRegion.Size = fMenuSelected.SizeText(sMenuJouer);
 			// titleRegion is relative to the frame, so the frame's Y is added; each later entry
-			// chains off the previous absolute Bottom, which adds the frame Y again, so spacing
-			// grows with cadreRegion.Y.
+			// chains off the previous absolute Bottom, which has it already.
 			menuJouerRegion.Y = cadreRegion.Y + titleRegion.Bottom + 30;
 			menuJouerRegion.X = cadreRegion.X + (cadreRegion.Width - menuJouerRegion.Width) / 2;
 
 			sMenuConfigurer = "Configuration";
 			menuConfigurerRegion.Size = fMenuSelected.SizeText(sMenuConfigurer);
-			menuConfigurerRegion.Y = cadreRegion.Y + menuJouerRegion.Bottom + 30;
+			menuConfigurerRegion.Y = menuJouerRegion.Bottom + 30;
 			menuConfigurerRegion.X = cadreRegion.X + (cadreRegion.Width - menuConfigurerRegion.Width) / 2;
 
 			sMenuJoueurs = "Gestion des Joueurs";
 			menuJoueursRegion.Size = fMenuSelected.SizeText(sMenuJoueurs);
-			menuJoueursRegion.Y = cadreRegion.Y + menuConfigurerRegion.Bottom + 30;
+			menuJoueursRegion.Y = menuConfigurerRegion.Bottom + 30;
 			menuJoueursRegion.X = cadreRegion.X + (cadreRegion.Width - menuJoueursRegion.Width) / 2;
 
 			sMenuQuitter = "Quitter";
 			menuQuitterRegion.Size = fMenuSelected.SizeText(sMenuQuitter);
-			menuQuitterRegion.Y = cadreRegion.Y + menuJoueursRegion.Bottom + 30;
+			menuQuitterRegion.Y = menuJoueursRegion.Bottom + 30;
 			menuQuitterRegion.X = cadreRegion.X + (cadreRegion.Width - menuQuitterRegion.Width) / 2;
 
 			// With key repeat off, holding an arrow moves the selection only one step.

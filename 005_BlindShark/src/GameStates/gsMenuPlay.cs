@@ -70,18 +70,17 @@ namespace BlindShark.GameStates
             sMenuChallenge = "Partie Challenge";
             // On parle de la position du deuxième element du menu par rapport au cadre
             menuChallengeRegion.Size = fMenuSelected.SizeText(sMenuChallenge);
-            // menuStandardRegion.Bottom is already in screen coordinates, so adding cadreRegion.Y
-            // again offsets this item by an extra 50 px beyond the 30 px gap.
-            menuChallengeRegion.Y = cadreRegion.Y + menuStandardRegion.Bottom + 30;
+            // menuStandardRegion.Bottom is already in screen coordinates, so only the 30 px gap is
+            // added.
+            menuChallengeRegion.Y = menuStandardRegion.Bottom + 30;
             // On centre l'element par rapport au cadre
             menuChallengeRegion.X = cadreRegion.X + (cadreRegion.Width - menuChallengeRegion.Width) / 2;
 
             sMenuRetour = "Retour";
             // On parle de la position du troisième element du menu par rapport au cadre
             menuRetourRegion.Size = fMenuSelected.SizeText(sMenuRetour);
-            // Same pattern as the challenge item: cadreRegion.Y is added on top of a screen-space
-            // Bottom, so each item's offset grows by 50 px more.
-            menuRetourRegion.Y = cadreRegion.Y + menuChallengeRegion.Bottom + 30;
+            // Same pattern as the challenge item: 30 px below its screen-space Bottom.
+            menuRetourRegion.Y = menuChallengeRegion.Bottom + 30;
             // On centre l'element par rapport au cadre
             menuRetourRegion.X = cadreRegion.X + (cadreRegion.Width - menuRetourRegion.Width) / 2;
 

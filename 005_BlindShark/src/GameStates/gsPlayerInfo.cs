@@ -158,11 +158,16 @@ namespace BlindShark.GameStates
 						profileFile = txtName.Text;
 						StringBuilder sb = new StringBuilder();
 						// Keeps only letters and digits, so "Jean-Luc 2" becomes "JeanLuc2.xml";
-						// different names that reduce to the same text share one file.
+						// a name that reduces to nothing or to an existing file is refused.
 						for (int i = 0; i < profileFile.Length; i++)
 							if (Char.IsLetterOrDigit(profileFile[i]))
 								sb.Append(profileFile[i]);
 						profileFile = sb.ToString() + ".xml";
+						if (sb.Length == 0 || File.Exists(Path.Combine("profiles", profileFile)))
+						{
+							profileFile = "";
+							return;
+						}
 					}
 					//save
 					currentPlayer.SaveToXml("profiles\\" + profileFile);

@@ -255,6 +255,8 @@ namespace BlindShark.GameStates
             // not be removed.
             Events.KeyboardUp -= keyPressed;
             Events.Remove();
+            // A left result screen must not answer the end of a later track.
+            AudioEngine.EndMusic -= new EndMusicEventHandler(EndMusic);
         }
 
         /// <summary>

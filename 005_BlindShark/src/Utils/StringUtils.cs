@@ -30,21 +30,21 @@ namespace BlindShark.Utils
             int a, b;
             int cost = 0;
 
-            // If either string is empty, the distance is the other's length, counted at unit cost
-            // whatever costs were passed.
+            // If either string is empty, the distance is the other's length in insertions or
+            // deletions, at their costs.
             if (len1 == 0)
             {
-                return len2;
+                return len2 * insertCost;
             }
             if (len2 == 0)
             {
-                return len1;
+                return len1 * deleteCost;
             }
 
 
             // Array field init
-            for (a = 0; a <= len1; dist[a, 0] = a++) ;
-            for (a = 0; a <= len2; dist[0, a] = a++) ;
+            for (a = 0; a <= len1; a++) dist[a, 0] = a * deleteCost;
+            for (a = 0; a <= len2; a++) dist[0, a] = a * insertCost;
 
             for (a = 1; a <= len1; a++)
             {

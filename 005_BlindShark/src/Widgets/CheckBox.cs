@@ -26,6 +26,7 @@ namespace BlindShark.Widgets
         Surface[] _sfCheckbox;
         bool _bChecked;
         bool _bEnabled;
+        bool _bPressed;
 
         #endregion
 
@@ -200,14 +201,15 @@ namespace BlindShark.Widgets
         /// </summary>
         public void HandleEvents()
         {
+            // A toggle happens once per click: on the poll where the button goes down over the box.
+            bool _bWasPressed = _bPressed;
+            _bPressed = Mouse.IsButtonPressed(MouseButton.PrimaryButton);
             if (!_bEnabled)
             {
                 return;
             }
             Point _ptPosition = Mouse.MousePosition;
-            // A toggle happens on every poll where the button is held over the box, not once per
-            // click.
-            if (_rctCheckbox.Contains(_ptPosition) && Mouse.IsButtonPressed(MouseButton.PrimaryButton))
+            if (_rctCheckbox.Contains(_ptPosition) && _bPressed && !_bWasPressed)
             {
                 Checked = !Checked;
                 if (ChangeValue != null)

@@ -129,7 +129,9 @@ namespace BlindShark.Widgets
 		    	_sfGallery.Blit(sf2,
 		    		new Point(_rctGallery.Width-_szSideImage.Width-10-_iBorderSize, (_rctGallery.Height-_szSideImage.Height)/2));
 			}
-			// Needs at least one image; with an empty list, index 0 is out of range.
+			// With an empty list the gallery stays blank.
+			if(_lsImages.Count == 0)
+				return;
 			SdlDotNet.Graphics.Surface sf3 = new SdlDotNet.Graphics.Surface(_lsImages[_iSelectedImage]);
 		    sf3 = sf3.CreateStretchedSurface(_szCenterImage);
 		    _sfGallery.Blit(sf3,

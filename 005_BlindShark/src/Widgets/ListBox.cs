@@ -272,7 +272,7 @@ namespace BlindShark.Widgets
             // Scrolls by _iStep items per click, which is 5 as set in the constructor.
             _iFirstItem -= _iStep;
 
-            if(_iFirstItem < 0)
+            if(_iFirstItem <= 0)
             {
                 _iFirstItem = 0;
                 _btnTop.Enabled = false;

@@ -129,8 +129,9 @@ namespace BlindShark.Widgets
 				_iCursorPosition = _sText.Length;
 			}
 			
-			// At maximum length only the editing keys above take effect, and nothing is inserted.
-			if(_sText.Length == _iMaxLength)
+			// At maximum length only the editing keys above take effect, and nothing is inserted;
+			// neither are the control characters of those keys, of Return or of Escape.
+			if(_sText.Length == _iMaxLength || e.UnicodeCharacter == "" || char.IsControl(e.UnicodeCharacter, 0))
 			{
 				RefreshDisplay();
 				return;
@@ -180,7 +181,7 @@ namespace BlindShark.Widgets
 			_iCursorLocation = GetCursorLocation(_iCursorPosition);
 	
 			_sfTextBox.Fill(_clrBack);
-			_sfTextBox.Blit(_fInput.Render(_sText, _clrFont), new Point(0,2));
+			_sfTextBox.Blit(_fInput.Render(_sText, _clrFont), _rctTextArea.Location);
 			
 			if(_bFocused && _bEnabled)
 			{
@@ -320,6 +321,9 @@ namespace BlindShark.Widgets
 					_sText = value.Substring(0, _iMaxLength);
 				else
 					_sText = value;
+				// The cursor stays within the new text.
+				if(_iCursorPosition > _sText.Length)
+					_iCursorPosition = _sText.Length;
 				
 				RefreshDisplay();
 			}

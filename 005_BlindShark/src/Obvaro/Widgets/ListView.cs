@@ -40,6 +40,7 @@ namespace Obvaro.Widgets
 			iDisplayedItemsByPage = -1;
 		bool bBottomHighlighted;
 		bool bTopHighlighted;
+		bool bPressed;
 		
 		string sFont;
 
@@ -85,6 +86,9 @@ namespace Obvaro.Widgets
 			iItemHighlighted = -1;
 
 			Point mouseLocation = Mouse.MousePosition;
+			// A page turns once per click: only on the call where the button goes down.
+			bool bClick = Mouse.IsButtonPressed(MouseButton.PrimaryButton) && !bPressed;
+			bPressed = Mouse.IsButtonPressed(MouseButton.PrimaryButton);
 			if (activeRegion.Contains(mouseLocation))
 			{
 				// The slot comes from integer division of the vertical offset by the 47-pixel row
@@ -104,7 +108,7 @@ namespace Obvaro.Widgets
 			if ((iPage > 0) && (topRegion.Contains(mouseLocation)))
 			{
 				bTopHighlighted = true;
-				if (Mouse.IsButtonPressed(MouseButton.PrimaryButton))
+				if (bClick)
 				{
 					iPage--;
 					InitPage();	
@@ -119,7 +123,7 @@ namespace Obvaro.Widgets
 			if (((((iPage)*iItemsByPage)+iDisplayedItemsByPage) != items.Count) && (bottomRegion.Contains(mouseLocation)))
 			{
 				bBottomHighlighted = true;
-				if (Mouse.IsButtonPressed(MouseButton.PrimaryButton))
+				if (bClick)
 				{
 					iPage++;
 					InitPage();	

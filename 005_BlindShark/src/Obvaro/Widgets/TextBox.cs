@@ -184,9 +184,13 @@ namespace Obvaro.Widgets
                 cursorPosition = text.Length;
             
 
-            // Input is refused once exactly maxLength characters have been typed.
-            if (text.Length == maxLength)
+            // Input is refused once maxLength characters have been typed, and the control
+            // characters of the keys above, of Return or of Escape are never inserted.
+            if (text.Length >= maxLength || e.UnicodeCharacter == "" || char.IsControl(e.UnicodeCharacter, 0))
+            {
+                SetTextProperties();
                 return;
+            }
 
             // traitement des touches texte
             string newChar = "";
@@ -262,12 +266,14 @@ namespace Obvaro.Widgets
             get { return text; }
             set 
             {
-                // A longer value is cut to the first maxLength characters. The cursor is left
-                // where it was.
+                // A longer value is cut to the first maxLength characters. The cursor stays within
+                // the new text.
                 if (value.Length > maxLength)
                     text = value.Substring(0, maxLength);
                 else
                     text = value; 
+                if (cursorPosition > text.Length)
+                    cursorPosition = text.Length;
             }
         }
 
