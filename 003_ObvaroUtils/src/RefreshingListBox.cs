@@ -8,39 +8,39 @@ namespace Obvaro.Utils
 		/// Set while any refresh runs, so a refresh requested meanwhile returns at once without
 		/// redrawing anything.
 		/// </summary>
-		private bool mutex;
+		private bool refreshing;
 
 		public void RefreshDisplay() {
-			if ( mutex == true )
+			if ( refreshing )
 			{ return; }
 
-			mutex = true;
+			refreshing = true;
 			// With no selection, nothing is redrawn.
 			foreach ( int i in this.SelectedIndices ) {
 				base.RefreshItem( i );
 				Invalidate( GetItemRectangle( i ) );
 			}
-			mutex = false;
+			refreshing = false;
 		}
 
 		public void RefreshDisplay( int index ) {
-			if ( mutex == true )
+			if ( refreshing )
 			{ return; }
 
-			mutex = true;
+			refreshing = true;
 			base.RefreshItem( index );
 			// Mono's RefreshItem does not repaint the item, so its area is invalidated here.
 			Invalidate( GetItemRectangle( index ) );
-			mutex = false;
+			refreshing = false;
 		}
 
 		public void RefreshAllDisplay() {
-			if ( mutex == true )
+			if ( refreshing )
 			{ return; }
 
-			mutex = true;
+			refreshing = true;
 			base.RefreshItems();
-			mutex = false;
+			refreshing = false;
 		}
 	}
 }

@@ -302,15 +302,15 @@ namespace BlindShark.GameElements
         /// </summary>
         public void Randomize()
         {
-            Random rnd = new Random(Convert.ToInt32(ClockManager.GetTime()));
+            Random rnd = new Random(ClockManager.GetTime());
             for (int i = _lsTracks.Count - 1; i > 0; --i)
             {
                 // Next(i + 1) returns 0 to i, so an element may also stay in its own slot; e.g.
                 // with 3 tracks, index 2 swaps with 0, 1 or itself.
-                int lastIndex = rnd.Next(i + 1);
+                int swapIndex = rnd.Next(i + 1);
                 AudioFile tmp = _lsTracks[i];
-                _lsTracks[i] = _lsTracks[lastIndex];
-                _lsTracks[lastIndex] = tmp;
+                _lsTracks[i] = _lsTracks[swapIndex];
+                _lsTracks[swapIndex] = tmp;
             }
         }
 

@@ -47,17 +47,17 @@ namespace BlindShark.GameStates
                 // add random start
                 if (GameManager.RandomStart)
                 {
-                    double picks = AudioEngine.MusicTotalTime.TotalMilliseconds;
+                    double trackLength = AudioEngine.MusicTotalTime.TotalMilliseconds;
 
                     // Width of the allowed start window in milliseconds; for a 200000 ms track
                     // with limits 10 and 60 it is 100000 ms.
-                    double howMuchRandom = (GameManager.RndStartLimitMax - GameManager.RndStartLimitMin) * picks / 100;
+                    double howMuchRandom = (GameManager.RndStartLimitMax - GameManager.RndStartLimitMin) * trackLength / 100;
                     // Seeded from the clock; two tracks started within the same clock value get
                     // the same random offset fraction.
-                    Random rnd = new Random(Convert.ToInt32(ClockManager.GetTime()));
+                    Random rnd = new Random(ClockManager.GetTime());
                     // start the song from that randomized position...
                     AudioEngine.MusicElapsedTime = 
-                        TimeSpan.FromMilliseconds(picks * GameManager.RndStartLimitMin / 100 + rnd.NextDouble() * howMuchRandom);
+                        TimeSpan.FromMilliseconds(trackLength * GameManager.RndStartLimitMin / 100 + rnd.NextDouble() * howMuchRandom);
                 }
                 
                 // go to players checking

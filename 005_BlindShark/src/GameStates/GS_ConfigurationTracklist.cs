@@ -158,8 +158,7 @@ namespace BlindShark.GameStates
             _txtClueDelay.FontFile = _sFont;
             _txtClueDelay.FontSize = 18;
             _txtClueDelay.OnlyNumeric = true;
-            // Two digits with numeric-only input keep the value between 0 and 99, but an emptied
-            // box still reaches Convert.ToInt32 in SaveConfig.
+            // Two digits with numeric-only input keep the value between 0 and 99.
             _txtClueDelay.MaxLength = 2;
             _txtClueDelay.Text = GameManager.ClueDisplayValue.ToString();
 

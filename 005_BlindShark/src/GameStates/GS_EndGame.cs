@@ -37,7 +37,7 @@ namespace BlindShark.GameStates
             _lblMessage.AutoHeight = true;
             _lblMessage.Location = new Point(0,450);
 
-            // init good answer len array
+            // init winner flag array
             _bWinners = new bool[PlayerManager.Count];
             // init surface array
             _sfAvatars = new Surface[PlayerManager.Count];

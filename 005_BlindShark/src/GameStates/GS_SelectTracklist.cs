@@ -254,7 +254,7 @@ namespace BlindShark.GameStates
 			// length is the total track count.
 			int[] tracksOwner = new int[total];
 			
-			Random r = new Random(Convert.ToInt32(ClockManager.GetTime()));
+			Random r = new Random(ClockManager.GetTime());
 			
 			int idx;
 			int count = 0;

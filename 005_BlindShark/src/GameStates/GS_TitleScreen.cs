@@ -116,8 +116,8 @@ namespace BlindShark.GameStates
                 System.Convert.ToInt32(_sfLogo.Width * scale_factor),
                 System.Convert.ToInt32(_sfLogo.Height * scale_factor)));
             _rctLogo = new Rectangle(
-                System.Convert.ToInt32((ScreenManager.Width - _sfLogo.Width) / 2),
-                System.Convert.ToInt32((ScreenManager.Height - _sfLogo.Height) / 2),
+                (ScreenManager.Width - _sfLogo.Width) / 2,
+                (ScreenManager.Height - _sfLogo.Height) / 2,
                 _sfLogo.Width, _sfLogo.Height);
         }
         #endregion

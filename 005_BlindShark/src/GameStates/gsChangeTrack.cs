@@ -34,7 +34,7 @@ namespace BlindShark.GameStates {
 				double totalMusicTime = AudioEngine.MusicTotalTime.TotalMilliseconds;
 				double delta = (GameManager.RndStartLimitMax - GameManager.RndStartLimitMin) * totalMusicTime / 100.0;
 				// Seeded from the game clock so each track gets a different start.
-				Random rnd = new Random(Convert.ToInt32(ClockManager.GetTime()));
+				Random rnd = new Random(ClockManager.GetTime());
 				AudioEngine.MusicElapsedTime = TimeSpan.FromMilliseconds(totalMusicTime * GameManager.RndStartLimitMin / 100.0 + rnd.NextDouble() * delta);
 			}
 			GameStateManager.ChangeState(new gsCheckPlayers());

@@ -220,7 +220,7 @@ namespace BlindShark.GameStates
 				
 				//Tableau contenant les propriétaires des morceaux
 				int[] iOwners = new int[tracks];
-				Random r = new Random(Convert.ToInt32(ClockManager.GetTime()));
+				Random r = new Random(ClockManager.GetTime());
 				int iTrack, j=0;
 				
 				Tracklist tempTracklist;

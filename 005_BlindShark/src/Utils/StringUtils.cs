@@ -73,8 +73,7 @@ namespace BlindShark.Utils
 		    // The text is encoded with code page 1251 and read back as ASCII; any byte above 127
 		    // becomes '?'.
 		    tempBytes = System.Text.Encoding.GetEncoding(1251).GetBytes(input);
-		    string asciiStr = System.Text.Encoding.ASCII.GetString(tempBytes);
-		    return asciiStr;
+		    return System.Text.Encoding.ASCII.GetString(tempBytes);
 		}
     }
 }

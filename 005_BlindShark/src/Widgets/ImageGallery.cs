@@ -111,30 +111,30 @@ namespace BlindShark.Widgets
 		
 		private void DisplayImages()
 		{
-			SdlDotNet.Graphics.Surface sf;
+			SdlDotNet.Graphics.Surface sfPrevious;
 			
 			// The previous image goes on the left and the next one on the right, each shown only
 			// if it exists.
 			if(_iSelectedImage > 0)
 			{
-				sf = SurfaceManager.GetSurface(_lsImages[_iSelectedImage-1]);
-		    	sf = sf.CreateStretchedSurface(_szSideImage);
-		    	_sfGallery.Blit(sf,
+				sfPrevious = SurfaceManager.GetSurface(_lsImages[_iSelectedImage-1]);
+		    	sfPrevious = sfPrevious.CreateStretchedSurface(_szSideImage);
+		    	_sfGallery.Blit(sfPrevious,
 		    		new Point(10+_iBorderSize, (_rctGallery.Height-_szSideImage.Height)/2));
 			}
 			if(_iSelectedImage < _lsImages.Count-1)
 			{
-				SdlDotNet.Graphics.Surface sf2 = new SdlDotNet.Graphics.Surface(_lsImages[_iSelectedImage+1]);
-		    	sf2 = sf2.CreateStretchedSurface(_szSideImage);
-		    	_sfGallery.Blit(sf2,
+				SdlDotNet.Graphics.Surface sfNext = new SdlDotNet.Graphics.Surface(_lsImages[_iSelectedImage+1]);
+		    	sfNext = sfNext.CreateStretchedSurface(_szSideImage);
+		    	_sfGallery.Blit(sfNext,
 		    		new Point(_rctGallery.Width-_szSideImage.Width-10-_iBorderSize, (_rctGallery.Height-_szSideImage.Height)/2));
 			}
 			// With an empty list the gallery stays blank.
 			if(_lsImages.Count == 0)
 				return;
-			SdlDotNet.Graphics.Surface sf3 = new SdlDotNet.Graphics.Surface(_lsImages[_iSelectedImage]);
-		    sf3 = sf3.CreateStretchedSurface(_szCenterImage);
-		    _sfGallery.Blit(sf3,
+			SdlDotNet.Graphics.Surface sfSelected = new SdlDotNet.Graphics.Surface(_lsImages[_iSelectedImage]);
+		    sfSelected = sfSelected.CreateStretchedSurface(_szCenterImage);
+		    _sfGallery.Blit(sfSelected,
 		    	new Point((_rctGallery.Width-_szCenterImage.Width)/2, (_rctGallery.Height-_szCenterImage.Height)/2));
 		}
     	
