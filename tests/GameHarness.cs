@@ -30,7 +30,7 @@ namespace Tests
 		public GameHarness()
 		{
 			Folder = Folders.NewTemporary();
-			string game = Folders.Output("005_BlindShark");
+			string game = Folders.Output("BlindShark");
 			foreach (string dir in new[] { "languages", "gfx", "avatars", "fonts" })
 				Folders.CopyFiles(Path.Combine(game, dir), Path.Combine(Folder, dir));
 			File.Copy(Path.Combine(game, "blindshark.exe"), Path.Combine(Folder, "blindshark.exe"));

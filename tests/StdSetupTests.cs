@@ -23,7 +23,7 @@ namespace Tests
 		private static string MakeSetupFolder(bool stamp, bool withPackage)
 		{
 			string dir = Folders.NewTemporary();
-			Folders.CopyFiles(Folders.Output("002_StdSetup"), dir);
+			Folders.CopyFiles(Folders.Output("StdSetup"), dir);
 			File.Copy(Path.Combine(Folders.Output("tests/LauncherHost"), "LauncherHost.exe"), Path.Combine(dir, "LauncherHost.exe"));
 			Directory.CreateDirectory(Path.Combine(dir, "setup"));
 			if (withPackage)
@@ -64,7 +64,7 @@ namespace Tests
 			if (dir != null)
 			{
 				Directory.CreateDirectory(dir);
-				foreach (string file in Directory.GetFiles(Folders.Output("002_StdSetup"), "DreamShield*.dll"))
+				foreach (string file in Directory.GetFiles(Folders.Output("StdSetup"), "DreamShield*.dll"))
 					File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
 			}
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Runtimes + "\\" + version))
