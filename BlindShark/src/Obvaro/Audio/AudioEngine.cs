@@ -16,7 +16,6 @@ namespace Obvaro.Audio
 	{
 		private static IntPtr _ptrMusic = IntPtr.Zero;
 		private static bool _bStarted;
-		private static bool _bCloseAtExit;
 		private static TimeSpan _tsTotalTime;
 		private static TimeSpan _tsOffset;
 		private static Stopwatch _swPlaying = new Stopwatch();
@@ -32,9 +31,9 @@ namespace Obvaro.Audio
 				throw new InvalidOperationException("SDL audio: " + Sdl.SDL_GetError());
 			if (SdlMixer.Mix_OpenAudio(44100, (short)Sdl.AUDIO_S16SYS, 2, 2048) != 0)
 				throw new InvalidOperationException("SDL_mixer: " + SdlMixer.Mix_GetError());
-			if (!_bCloseAtExit)
-				AppDomain.CurrentDomain.ProcessExit += new EventHandler(Close);
-			_bCloseAtExit = true;
+			// Removed first, so a second Initialize leaves the handler hooked once.
+			AppDomain.CurrentDomain.ProcessExit -= new EventHandler(Close);
+			AppDomain.CurrentDomain.ProcessExit += new EventHandler(Close);
 		}
 
 		/// <summary>
